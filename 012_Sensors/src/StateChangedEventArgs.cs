@@ -1,0 +1,14 @@
+using System;
+
+/// <summary>
+/// Carries the new on/off state; the constructor sets Enabled.
+/// </summary>
+public sealed class StateChangedEventArgs : EventArgs
+{
+    public bool Enabled;
+
+    public StateChangedEventArgs(bool taeStatus)
+    {
+        this.Enabled = taeStatus;
+    }
+}
