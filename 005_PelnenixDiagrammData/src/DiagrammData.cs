@@ -116,17 +116,17 @@ namespace Pelnenix.DiagrammData
             temp.Strom = mw3;
             temp.sp1 = sp1;
             temp.sp2 = sp2;
-            temp.SchaltpunktAus = para_data.Norm2Messwert(para_data.SchaltpunktAus);
-            temp.SchaltpunktEin = para_data.Norm2Messwert(para_data.SchaltpunktEin);
-            temp.MessbereichAnfang = para_data.Norm2Messwert(para_data.MessbereichsAnfangNorm);
-            temp.MessbereichEnde = para_data.Norm2Messwert(para_data.MessbereichsEndeNorm);
+            temp.SchaltpunktAus = para_data.Norm2Messwert((int)para_data.SchaltpunktAus);
+            temp.SchaltpunktEin = para_data.Norm2Messwert((int)para_data.SchaltpunktEin);
+            temp.MessbereichAnfang = para_data.Norm2Messwert((int)para_data.MessbereichsAnfangNorm);
+            temp.MessbereichEnde = para_data.Norm2Messwert((int)para_data.MessbereichsEndeNorm);
             //Wertetabelle erweitern
             DataList.Add(temp);
 
             //Min/Max-Werte des Messbereichs merken
             double mb1, mb2;
-            mb1 = para_data.Norm2Messwert(para_data.MessbereichsAnfangNorm);
-            mb2 = para_data.Norm2Messwert(para_data.MessbereichsEndeNorm);
+            mb1 = para_data.Norm2Messwert((int)para_data.MessbereichsAnfangNorm);
+            mb2 = para_data.Norm2Messwert((int)para_data.MessbereichsEndeNorm);
             // Either bound may be the larger. The stored range only ever widens; Clear does not
             // reset it. It starts at 0..0 until the first ET01 sets 0..100.
             if (mb2 >= mb1)
@@ -183,8 +183,8 @@ namespace Pelnenix.DiagrammData
             // The display range is taken from the raw values 0 and 50000, converted. The error
             // code returned in err is not checked.
             int err = 0;
-            mb1 = para_data.Norm2Anzeige(0, ref err);
-            mb2 = para_data.Norm2Anzeige(50000, ref err);
+            mb1 = para_data.Norm2Anzeige(0, out err);
+            mb2 = para_data.Norm2Anzeige(50000, out err);
             // Ordered as above and only widened, so ME17_Inhalt is scaled against the widest
             // display range seen.
             if (mb2 >= mb1)
