@@ -482,7 +482,7 @@ namespace Pelnenix.Abgleich
                 }
                 else
                 {
-                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.WERK, ref arr);
+                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref arr);
                 }
             }
             if (rv == ME17_ERROR_LIST.NO_ERROR)
@@ -493,7 +493,7 @@ namespace Pelnenix.Abgleich
                 }
                 else
                 {
-                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDER, ref arr);
+                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
                 }
                 MyParameter.Clone(ref parameter);
             }
@@ -524,14 +524,14 @@ namespace Pelnenix.Abgleich
         public ME17_ERROR_LIST GetUserData(Sio_Basis.SIO_TAB_LIST tab, ProgressBar progressBar)
         {
             List<short> arr = new List<short>();
-            MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.ANWENDER, ref arr);
+            MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
             if (MySio.GetUserData(tab, ref arr, progressBar) == false)
             {
                 return ME17_ERROR_LIST.READ_ERROR;
             }
             else
             {
-                MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDER, ref arr);
+                MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
             }
             return ME17_ERROR_LIST.NO_ERROR;
         }
@@ -549,8 +549,8 @@ namespace Pelnenix.Abgleich
         }
         /// <summary>
         /// File layout: an Int32 version equal to FileVersion (1000), then 59 Int16 factory words,
-        /// then 35 Int16 user words. It must match SaveParameter exactly. A wrong version, a short
-        /// file or any I/O error returns false.
+        /// then 95 Int16 user words (35 parameters and the 30 table pairs). It must match
+        /// SaveParameter exactly. A wrong version, a short file or any I/O error returns false.
         /// </summary>
         public bool LoadParameter(string fname, ref ParameterData_ME17 parameter)
         {
@@ -586,22 +586,22 @@ namespace Pelnenix.Abgleich
                         data = sr.ReadInt16();
                         arr.Add(data);
                     }
-                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.WERK, ref arr);
+                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref arr);
 
 
                     arr = new List<short>();
                     arr.Clear();
-                    for (int i = 0; i < 35; i++)
+                    for (int i = 0; i < 95; i++)
                     {
                         data = sr.ReadInt16();
                         arr.Add(data);
                     }
-                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDER, ref arr);
+                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
 
                     // The raw words are converted into the typed fields only after both pages are
                     // loaded.
-                    MyParameter.Rohdaten2Parameter(ParameterData.PARAMETER_TYP.WERK);
-                    MyParameter.Rohdaten2Parameter(ParameterData.PARAMETER_TYP.ANWENDER);
+                    MyParameter.Rohdaten2Parameter(ParameterData.PARAMETER_TYP.WERKSABGLEICH);
+                    MyParameter.Rohdaten2Parameter(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER);
 
                     MyParameter.Clone(ref parameter);
 
@@ -616,7 +616,7 @@ namespace Pelnenix.Abgleich
             }
         }
         /// <summary>
-        /// Writes the layout that LoadParameter expects. The raw pages must hold at least 59 and 35
+        /// Writes the layout that LoadParameter expects. The raw pages must hold at least 59 and 95
         /// words, or indexing throws. File errors are not caught here.
         /// </summary>
         public bool SaveParameter(string fname)
@@ -627,15 +627,15 @@ namespace Pelnenix.Abgleich
                 List<short> arr = new List<short>();
 
                 arr.Clear();
-                MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.WERK, ref arr);
+                MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref arr);
                 for (int i = 0; i < 59; i++)
                 {
                     sw.Write(arr[i]);
                 }
 
                 arr.Clear();
-                MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.ANWENDER, ref arr);
-                for (int i = 0; i < 35; i++)
+                MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
+                for (int i = 0; i < 95; i++)
                 {
                    sw.Write(arr[i]);
                 }
@@ -706,13 +706,13 @@ namespace Pelnenix.Abgleich
             switch (bezug)
             {
                 case BEZUG.GRUND_MESSBEREICH:
-                    rv = MyParameter.GrundNorm2Messwert(norm, ref n);
+                    rv = MyParameter.GrundNorm2Messwert(norm, out n);
                     break;
                 case BEZUG.USER_MESSBEREICH:
-                    rv = MyParameter.Norm2Messwert(norm, UserEinheit, ref n);
+                    rv = MyParameter.Norm2Messwert(norm, UserEinheit, out n);
                     break;
                 case BEZUG.ANZEIGEBEREICH:
-                    rv = MyParameter.Norm2Anzeige(norm, ref n);
+                    rv = MyParameter.Norm2Anzeige(norm, out n);
                     break;
             }
             return rv;
@@ -729,13 +729,13 @@ namespace Pelnenix.Abgleich
             switch (bezug)
             {
                 case BEZUG.GRUND_MESSBEREICH:
-                    rv = MyParameter.GrundNorm2Messwert(norm, ref n);
+                    rv = MyParameter.GrundNorm2Messwert(norm, out n);
                     break;
                 case BEZUG.USER_MESSBEREICH:
-                    rv = MyParameter.Norm2Messwert(norm, UserEinheit, ref n);
+                    rv = MyParameter.Norm2Messwert(norm, UserEinheit, out n);
                     break;
                 case BEZUG.ANZEIGEBEREICH:
-                    rv = MyParameter.Norm2Anzeige(norm, ref n);
+                    rv = MyParameter.Norm2Anzeige(norm, out n);
                     break;
                 default:
                     throw new System.NotImplementedException();
@@ -883,7 +883,7 @@ namespace Pelnenix.Abgleich
                 }
                 else
                 {
-                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.WERK, ref arr);
+                    MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref arr);
 
                     Progressbar_Utils.SetProgressbar(pb, i++, arr.Count + 1);
                     for (int j = 0; j < arr.Count; j++)
