@@ -408,8 +408,8 @@ namespace RENLEZA
             _isOperating = false;
 
             _telegramSending = false;
-            _masterInfo.numOfPorts = 0;
             _backgroundWorkerTelegramSending.Join( 2000 );
+            _masterInfo.numOfPorts = 0;
         }
 
         public static string[] GetSerialPortNames()
@@ -1635,6 +1635,14 @@ namespace RENLEZA
                 Thread.Sleep( 50 );
             }
 
+            return readPortStatus();
+        }
+
+        /// <summary>
+        /// Takes a GETCNFPAR answer into the port's settings, for Connect and for GetCnfPar.
+        /// </summary>
+        private static bool readPortStatus()
+        {
             if ( ( _commBuffer.isAnswerReceived == true ) && ( _commBuffer.answerBuffer.Count > 38 ) && ( _commBuffer.answerBuffer[0] == (byte)E_FNCID_t.E_FNCID_GETCNFPAR ) )
             {
                 ushort cntPort = (ushort)_commBuffer.answerBuffer[2];
@@ -1894,6 +1902,7 @@ namespace RENLEZA
         private static void completeTelegramReceived()
         {
             _telegramReceivedCallback.Invoke();
+            readPortStatus();
 
             if ( _commBuffer.answerBuffer[0] == (byte)E_FNCID_t.E_FNCID_GETIPINFO )
             {
