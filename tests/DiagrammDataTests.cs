@@ -15,11 +15,7 @@ public class DiagrammDataTests
         var et02 = new ParameterData_ET02("ET02");
         et02.DefaultData(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH);
         et02.DefaultData(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER);
-        var me17 = new ParameterData_ME17("ME17");
-        var factory = ParameterDataTests.Me17FactoryPage("                    ");
-        var user = ParameterDataTests.Me17UserPage();
-        me17.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref factory);
-        me17.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref user);
+        var me17 = ParameterDataTests.Me17Parameter("ME17", "                    ");
         var t = new DateTime(2026, 12, 13, 10, 0, 0);
 
         data.Add_ET01(t, 12.5, 21.0, 8.0, true, false, ref et01);

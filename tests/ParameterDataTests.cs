@@ -44,6 +44,17 @@ public class ParameterDataTests
         return page;
     }
 
+    // An ME17 parameter set read from those two pages.
+    internal static ME17 Me17Parameter(string devInfo, string serial)
+    {
+        var p = new ME17(devInfo);
+        var factory = Me17FactoryPage(serial);
+        var user = Me17UserPage();
+        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref factory);
+        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref user);
+        return p;
+    }
+
     static void Put(List<short> page, int index, List<short> words)
     {
         for (int i = 0; i < words.Count; i++) page[index + i] = words[i];
@@ -52,11 +63,7 @@ public class ParameterDataTests
     [Fact]
     public void Me17PagesBecomeSettingsAndSaveThenLoadGivesThemBack()
     {
-        var p = new ME17("ME17 V1.00");
-        var factory = Me17FactoryPage("SN-0123456789ABCDEFG");
-        var user = Me17UserPage();
-        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref factory);
-        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref user);
+        var p = Me17Parameter("ME17 V1.00", "SN-0123456789ABCDEFG");
 
         Assert.Equal("GARRALIA03 V1.00", p.DeviceInfoString);
         Assert.Equal(70000, p.AbglAdc[1]);
@@ -91,11 +98,7 @@ public class ParameterDataTests
     [Fact]
     public void Me17ConvertsBetweenNormAndTheUnitsOfTheBaseRange()
     {
-        var p = new ME17("");
-        var factory = Me17FactoryPage("                    ");
-        var user = Me17UserPage();
-        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref factory);
-        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref user);
+        var p = Me17Parameter("", "                    ");
         int dp;
 
         // The base range 0..100.0 mbar; 0.1 bar is 100 mbar.

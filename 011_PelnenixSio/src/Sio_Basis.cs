@@ -356,7 +356,10 @@ namespace Pelnenix.Sio
             pageData = new List<short>();
             for (int i = 0; i < answer[0]; i++)
             {
-                Progressbar_Utils.SetProgressbar(progressBar, i, answer[0]);
+                if (progressBar != null)
+                {
+                    Progressbar_Utils.SetProgressbar(progressBar, i, answer[0]);
+                }
                 pageData.Add((short)((answer[1 + i * 2] << 8) | answer[2 + i * 2]));
             }
             return true;
