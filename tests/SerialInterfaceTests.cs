@@ -146,7 +146,7 @@ public class SerialInterfaceTests : IDisposable
         Master.Ports[2].Config[0] = 0;
         Assert.True(SI.SetCnfPar(2));
         WaitFor(() => Master.Ports[2].Mode == (byte)SI.E_OPERATINGMODE_t.DO);
-        Assert.Equal(before.Skip(10), Master.Ports[2].Config.Skip(10));
+        Assert.Equal(before, Master.Ports[2].Config);
 
         Assert.True(SI.SwitchOFFPort(2));
         WaitFor(() => !Master.Ports[2].On);

@@ -1652,8 +1652,8 @@ namespace RENLEZA
                 }
                 E_OPERATINGMODE_t opmode = (E_OPERATINGMODE_t)_commBuffer.answerBuffer[3];
                 E_PORTCYCLE_t portcycle = (E_PORTCYCLE_t)_commBuffer.answerBuffer[4];
-                // The cycle time is stored exactly as received. SetCnfPar, however, sends time /
-                // 100, so a value read here and sent again is divided a second time.
+                // The master reports the cycle time in units of 100, as SetCnfPar sends it; it is
+                // stored in the unit SetCnfPar takes, so a value read here and sent again stays.
                 ushort time = (ushort)( (ushort)( _commBuffer.answerBuffer[5] << 8 ) | ( (ushort)_commBuffer.answerBuffer[6] ) );
                 ushort vendorID = (ushort)( (ushort)( _commBuffer.answerBuffer[13] << 8 ) | ( (ushort)_commBuffer.answerBuffer[14] ) );
                 // The device ID is four bytes, most significant first, at indices 15 to 18. The
@@ -1672,7 +1672,7 @@ namespace RENLEZA
                 _operatingmodes[cntPort] = opmode;
                 _portSetting[cntPort].e_operatingmode = opmode;
                 _portSetting[cntPort].e_portcycle = portcycle;
-                _portSetting[cntPort].cycletime = time;
+                _portSetting[cntPort].cycletime = (uint)( time * 100 );
                 _portSetting[cntPort].vendorID = vendorID;
                 _portSetting[cntPort].deviceID = deviceID;
                 _portSetting[cntPort].serialnumber = new string( serialnumber );
