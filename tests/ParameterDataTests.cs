@@ -130,6 +130,21 @@ public class ParameterDataTests
     }
 
     [Fact]
+    public void Et01SerialNumberGoesIntoRawWordsAndBack()
+    {
+        var p = new ParameterData_ET01();
+        var factory = new List<short>(new short[28]);
+        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref factory);
+        p.SeriennummerRohdaten = "AB12";
+        Assert.Equal(0x4142, p.GetWerksParameterDaten(ParameterData_ET01.WERKS_ABGLEICH_LIST_ET01.SN1));
+        Assert.Equal("AB12" + new string(' ', 12), p.SeriennummerRohdaten);
+        p.WerksAbgleichRohdaten2Parameter();
+        Assert.Equal(p.SeriennummerRohdaten, p.Seriennummer);
+        p.SeriennummerRohdaten = null;
+        Assert.Equal(new string(' ', 16), p.SeriennummerRohdaten);
+    }
+
+    [Fact]
     public void Et02FactoryWordsUnpackGainsAndLongAdcValues()
     {
         var p = new ParameterData_ET02("");
