@@ -38,13 +38,15 @@ public class DiagrammDataTests
         Assert.Equal(13.5, back.GetTruebung(1));
         Assert.Equal(23.0, back.GetTemperatur(2));
         Assert.Equal(12.0, back.GetStrom(2));
+        Assert.Equal(1.25, back.GetDruck(2));
+        Assert.Equal(40.0, back.GetInhalt(2));
         Assert.True(back.GetSchaltStatus2(1));
         Assert.Equal(t.AddSeconds(1), back.GetTime(1));
         Assert.Equal(data.GetTickCount(2), back.GetTickCount(2));
 
         // A newer version, an older one below 1000, an empty file and a missing one are refused,
         // and the loaded series stays.
-        foreach (var header in new[] { new[] { 1003, 1 }, new[] { 999, 1 }, new[] { 1002, 0 } })
+        foreach (var header in new[] { new[] { 1004, 1 }, new[] { 999, 1 }, new[] { 1002, 0 } })
         {
             using (var w = new BinaryWriter(File.Open(file, FileMode.Create)))
             {
@@ -59,21 +61,28 @@ public class DiagrammDataTests
     }
 
     [Fact]
-    public void LoadsAVersion1001FileWithShortReadings()
+    public void LoadsFilesOfVersions1001And1002()
     {
         string file = Path.GetTempFileName();
-        using (var w = new BinaryWriter(File.Open(file, FileMode.Create)))
+        foreach (int version in new[] { 1001, 1002 })
         {
-            w.Write(1001); w.Write(1);
-            w.Write((short)7); w.Write((short)-5); w.Write((short)16);
-            w.Write(true); w.Write(false);
-            w.Write(new DateTime(2020, 1, 1).ToBinary()); w.Write(42L);
-            w.Write(1.0); w.Write(2.0); w.Write(0.0); w.Write(100.0);
+            using (var w = new BinaryWriter(File.Open(file, FileMode.Create)))
+            {
+                w.Write(version); w.Write(1);
+                // The readings are Int16 up to 1001 and doubles from 1002; neither holds Druck and Inhalt.
+                if (version == 1001) { w.Write((short)7); w.Write((short)-5); w.Write((short)16); }
+                else { w.Write(7.0); w.Write(-5.0); w.Write(16.0); }
+                w.Write(true); w.Write(false);
+                w.Write(new DateTime(2020, 1, 1).ToBinary()); w.Write(42L);
+                w.Write(1.0); w.Write(2.0); w.Write(0.0); w.Write(100.0);
+            }
+            var data = new DiagrammData();
+            Assert.True(data.Load(file));
+            Assert.Equal(-5, data.GetTemperatur(0));
+            Assert.Equal(100, data.GetMessbereichEnde(0));
+            Assert.Equal(0, data.GetDruck(0));
+            Assert.Equal(42, data.TickStart);
         }
-        var data = new DiagrammData();
-        Assert.True(data.Load(file));
-        Assert.Equal(-5, data.GetTemperatur(0));
-        Assert.Equal(42, data.TickStart);
         File.Delete(file);
     }
 

@@ -34,6 +34,11 @@ public class WerksabgleichDataTests
             var data = Connected(out read);
             string file = Path.GetTempFileName();
             Assert.True(data.SaveParameter(file));
+            // A second save of the same data writes the same file.
+            string again = Path.GetTempFileName();
+            Assert.True(data.SaveParameter(again));
+            Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(again));
+            File.Delete(again);
 
             var loaded = new Werksabgleich_Data_ME17(ref SioNone);
             ParameterData_ME17 back = null;

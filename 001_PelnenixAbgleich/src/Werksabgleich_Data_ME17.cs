@@ -633,7 +633,7 @@ namespace Pelnenix.Abgleich
                     sw.Write(arr[i]);
                 }
 
-                arr.Clear();
+                arr = new List<short>();
                 MyParameter.GetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
                 for (int i = 0; i < 95; i++)
                 {

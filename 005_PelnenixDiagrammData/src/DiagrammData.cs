@@ -58,7 +58,7 @@ namespace Pelnenix.DiagrammData
         public DiagrammData()
         {
             DataList.Clear();
-            DiagrammFileVersion = 1002;
+            DiagrammFileVersion = 1003;
         }
         public long TickStart
         {
@@ -317,7 +317,6 @@ namespace Pelnenix.DiagrammData
             try
             {
                 // The record layout here must match Load field for field and in the same order.
-                // Druck and Inhalt are not written, so ME17 pressure and content read back as 0.
                 using (BinaryWriter bw = new BinaryWriter(File.Open(fname, FileMode.Create)))
                 {
                     //Version
@@ -349,6 +348,9 @@ namespace Pelnenix.DiagrammData
                         bw.Write(entry.MessbereichAnfang);
                         //MessbereichEnde
                         bw.Write(entry.MessbereichEnde);
+                        //Druck, Inhalt (from version 1003)
+                        bw.Write(entry.Druck);
+                        bw.Write(entry.Inhalt);
                     }
                     bw.Close();
                 }
@@ -421,6 +423,12 @@ namespace Pelnenix.DiagrammData
                             entry.SchaltpunktEin = br.ReadDouble();
                             entry.MessbereichAnfang = br.ReadDouble();
                             entry.MessbereichEnde = br.ReadDouble();
+                            // Files up to version 1002 hold no Druck and Inhalt; they stay 0.
+                            if (version >= 1003)
+                            {
+                                entry.Druck = br.ReadDouble();
+                                entry.Inhalt = br.ReadDouble();
+                            }
                             DataList.Add(entry);
                         }
                         br.Close();
