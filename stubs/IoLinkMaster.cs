@@ -5,6 +5,10 @@
 // ISDU values, events, its IP settings, flash, device firmware pages and uCID) and works out each
 // answer from that and from what it is sent. A licence key is always refused.
 //   mono IoLinkMaster.exe <tcp port>
+// Its console is the bench: each line on standard input plugs in what a device would do.
+//   event <port> <6 bytes hex>   queues a port event (type, instance, mode, qualifier, code)
+//   phy <code hex>               queues a master PHY event
+//   pdin <port> <bytes hex>      sets a port's input process data
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -282,6 +286,25 @@ public class IoLinkMaster
     {
         var listener = new TcpListener(IPAddress.Loopback, int.Parse(args[0]));
         listener.Start();
-        new IoLinkMaster(8).Serve(listener);
+        var master = new IoLinkMaster(8);
+        new Thread(() => master.Serve(listener)).Start();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            try
+            {
+                string hex = string.Concat(words.Skip(2));
+                byte[] bytes = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
+                lock (master)
+                {
+                    if (words[0] == "phy") master.PhyEvents.Enqueue(Convert.ToUInt16(words[1], 16));
+                    else if (words[0] == "event" && bytes.Length == 6) master.Ports[int.Parse(words[1])].Events.Add(bytes);
+                    else if (words[0] == "pdin") master.Ports[int.Parse(words[1])].PdIn = bytes;
+                    else throw new FormatException();
+                }
+            }
+            catch (Exception) { Console.WriteLine("? event <port> <6 bytes hex> | phy <code hex> | pdin <port> <bytes hex>"); }
+        }
     }
 }
