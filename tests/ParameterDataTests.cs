@@ -96,6 +96,17 @@ public class ParameterDataTests
     }
 
     [Fact]
+    public void Me17FactoryDefaultsFillTheFourTemperaturePoints()
+    {
+        var p = new ME17("ME17");
+        p.DefaultData(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH);
+
+        Assert.Equal(new[] { 10000, 20000, 25000, 32000 }, p.AbglTemperaturAdc);
+        Assert.Equal(new uint[] { 200, 2000, 3800, 400, 2000 }, p.Dac);
+        Assert.Equal(1, p.KommaPos);
+    }
+
+    [Fact]
     public void Me17ConvertsBetweenNormAndTheUnitsOfTheBaseRange()
     {
         var p = Me17Parameter("", "                    ");

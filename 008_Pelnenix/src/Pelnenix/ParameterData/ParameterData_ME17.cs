@@ -732,10 +732,10 @@ namespace Pelnenix.ParameterData
 				Dac[3] = 200*2;
 				Dac[4] = 2000;
 				KommaPos = 1;
-				Temperatur_adc[0] = 10000;
-				Temperatur_adc[1] = 20000;
-				Temperatur_adc[2] = 25000;
-				Temperatur_adc[3] = 32000;
+				AbglTemperaturAdc[0] = 10000;
+				AbglTemperaturAdc[1] = 20000;
+				AbglTemperaturAdc[2] = 25000;
+				AbglTemperaturAdc[3] = 32000;
 				GrundMessbereichsAnfang_RohDaten = 0;
 				GrundMessbereichsEnde_RohDaten = 1000;
 				Gain_P = 3;		//P
