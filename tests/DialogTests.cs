@@ -63,7 +63,7 @@ public class DialogTests
             Assert.Equal("0,5", Text(form, "textBoxOffset_K0"));
             Assert.Equal("1", Text(form, "textBoxSpanne_K1"));
             Assert.Equal("-10,0", Text(form, "textBoxTemperaturRangeAnfang"));
-            Assert.Equal("70", Text(form, "textBoxTemperaturLimit"));
+            Assert.Equal("70,0", Text(form, "textBoxTemperaturLimit"));
         }
     }
 
@@ -170,6 +170,13 @@ public class DialogTests
             tabs.SelectedIndex = 3;
             Click(form, "buttonReset");
             Assert.Equal("0", Text(form, "textBoxOffset_K0"));
+
+            // The temperatures are held in tenths of a degree.
+            tabs.SelectedIndex = 4;
+            Click(form, "buttonReset");
+            Assert.Equal("20,0", Text(form, "textBoxTemperaturRangeAnfang"));
+            Assert.Equal("70,0", Text(form, "textBoxTemperaturRangeEnde"));
+            Assert.Equal("110,0", Text(form, "textBoxTemperaturLimit"));
         }
     }
 

@@ -79,9 +79,14 @@ public class ParameterDataTests
         Assert.Equal("100,0", p.GetGrundMessbereich_Formatiert(ME17.RANGE_INDEX.END));
 
         string file = Path.GetTempFileName();
+        p.AbglTemperaturAdc[2] = 25000;
         p.Save(file);
         var q = new ME17("");
         Assert.True(q.Load(file));
+        Assert.Equal(p.AbglAdc, q.AbglAdc);
+        Assert.Equal(p.Dac, q.Dac);
+        Assert.Equal(1, q.KommaPos);
+        Assert.Equal(p.AbglTemperaturAdc, q.AbglTemperaturAdc);
         Assert.Equal(p.Seriennummer, q.Seriennummer);
         Assert.Equal(p.Offset_K1, q.Offset_K1);
         Assert.Equal(p.TempRangeMin, q.TempRangeMin);
@@ -141,6 +146,18 @@ public class ParameterDataTests
     }
 
     [Fact]
+    public void Me17SerialNumberGoesIntoItsTenRawWordsAndBack()
+    {
+        var p = Me17Parameter("", "12345600100017891717");
+        p.SeriennummerRohdaten = "ABCDEFGHIJ012345678";
+        Assert.Equal("ABCDEFGHIJ012345678 ", p.SeriennummerRohdaten);
+        p.WerksAbgleichRohdaten2Parameter();
+        Assert.Equal("ABCDEFGHIJ012345678 ", p.Seriennummer);
+        // The words after the serial number keep their values.
+        Assert.Equal(-100, p.TempRangeMin);
+    }
+
+    [Fact]
     public void Et01SerialNumberGoesIntoRawWordsAndBack()
     {
         var p = new ParameterData_ET01();
@@ -163,7 +180,13 @@ public class ParameterDataTests
         factory[(int)ParameterData_ET02.WERKS_ABGLEICH_LIST_ET02.ABGL_ADC0L + 2] = 0x2F7;
         factory[(int)ParameterData_ET02.WERKS_ABGLEICH_LIST_ET02.ABGL_ADC0L + 3] = 1;
         factory[(int)ParameterData_ET02.WERKS_ABGLEICH_LIST_ET02.GAIN0 + 1] = 0x0504;
+        factory[(int)ParameterData_ET02.WERKS_ABGLEICH_LIST_ET02.DAC_MIN] = 400;
+        factory[(int)ParameterData_ET02.WERKS_ABGLEICH_LIST_ET02.DAC_MAX] = 2000;
+        p.AusgangMin = 3.8;
         p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref factory);
+        Assert.Equal(400u, p.Dac[3]);
+        Assert.Equal(2000u, p.Dac[4]);
+        Assert.Equal(3.8, p.AusgangMin);
         Assert.Equal(66295, p.AbglAdc[1]);
         Assert.Equal(4, p.Gain[2]);
         Assert.Equal(5, p.Gain[3]);

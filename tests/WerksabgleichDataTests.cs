@@ -90,6 +90,13 @@ public class WerksabgleichDataTests
             Assert.Equal(3.5, data.Damping);
             Assert.Equal(1, data.Keylock);
             Assert.Equal(35, data.GetAnwenderDaten(A.DAMPING));
+
+            // A user page that cannot be read leaves the caller's parameter as it was.
+            standIn.Transmitter.Pages.Remove(Me17Transmitter.ANWENDER_PARAMETER);
+            ParameterData_ME17 kept = read;
+            Assert.Equal(Error.COMMUNICATION_ERROR, data.Init(false, ref kept));
+            Assert.Same(read, kept);
+            Assert.False(data.DataValid);
         }
         ParameterData_ME17 none = null;
         Sio_Basis gone = new Sio_Basis();
@@ -181,7 +188,12 @@ public class WerksabgleichDataTests
         p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref werk);
         p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref user);
         Assert.Equal(100.0, p.MessbereichsEndeNorm);
-        Assert.Equal(3800u, p.Dac[2]);
+        Assert.Equal(new uint[] { 200, 2000, 3800, 400, 2000 }, p.Dac);
+        Assert.Equal(new uint[] { 20000, 30000 }, p.Temperatur_adc);
         Assert.Equal(22.5, p.AusgangError);
+        // A factory page read again keeps the user's output limits.
+        double ausgangMin = p.AusgangMin;
+        p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref werk);
+        Assert.Equal(ausgangMin, p.AusgangMin);
     }
 }

@@ -240,11 +240,9 @@ namespace Pelnenix.Abgleich
         public float Spanne_K3 { get { return Converter.StringToFloat(textBoxSpanne_K3.Text); } 
                                  set { textBoxSpanne_K3.Text = value.ToString(); MyData.Spanne_K3 = value; }
                                }
-        public int TemperaturLimit { get { return (int)Math.Round(10.0*Converter.StringToDouble(textBoxTemperaturLimit.Text, 0), 0); } 
-                                     // value / 10 is integer division, so the setter passes 11 for
-                                     // both 110 and 115. The getter multiplies the text by 10, so
-                                     // a stored 115 reads back as 110.
-                                     set { textBoxTemperaturLimit.Text = Converter.Int2DoubleString_Formatiert(value/10,0); MyData.TemperaturLimit = value; }
+        public int TemperaturLimit { get { return (int)Math.Round(10.0*Converter.StringToDouble(textBoxTemperaturLimit.Text, 1), 0); } 
+                                     // Stored in tenths like the range below: 115 shows as 11,5.
+                                     set { textBoxTemperaturLimit.Text = Converter.Int2DoubleString_Formatiert(value,1); MyData.TemperaturLimit = value; }
                                    }
         /// <summary>
         /// The getter scales the parsed text by 10, so the stored integer counts tenths. Text
@@ -338,9 +336,9 @@ namespace Pelnenix.Abgleich
                                                                     Spanne_K3 = 0;
                                                                     break;
                 case Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_WERKSABGLEICH_OPTIONS:
-                                                                    TemperaturRangeAnfang = 20;
-                                                                    TemperaturRangeEnde = 70;
-                                                                    TemperaturLimit = 110;
+                                                                    TemperaturRangeAnfang = 200;
+                                                                    TemperaturRangeEnde = 700;
+                                                                    TemperaturLimit = 1100;
                                                                     break;
             }
         }

@@ -494,8 +494,8 @@ namespace Pelnenix.Abgleich
                 else
                 {
                     MyParameter.SetRohdaten(ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref arr);
+                    MyParameter.Clone(ref parameter);
                 }
-                MyParameter.Clone(ref parameter);
             }
 
             if (listenMode == true)
@@ -930,8 +930,8 @@ namespace Pelnenix.Abgleich
                 maxValue = maxValue + 3;
             }
 
-            // Measurement is stopped before sending. Here it is not started again afterwards,
-            // unlike in Init and ActivateUserCalibration.
+            // Measurement is stopped before sending and started again at the end, as in Init and
+            // ActivateUserCalibration.
             if (MySio.ListenMode == true)
             {
                 MySio.MessungStop();
@@ -1019,6 +1019,11 @@ namespace Pelnenix.Abgleich
                 flag &= MySio.SendWerksAbglTempRangeAnfang(MyParameter.TempRangeMin);
                 Progressbar_Utils.SetProgressbar(progressBar, cnt++, -1);
                 flag &= MySio.SendWerksAbglTempRangeEnde(MyParameter.TempRangeMax);
+            }
+
+            if (autoStop == true)
+            {
+                MySio.MessungStart();
             }
 
             if (flag == false)

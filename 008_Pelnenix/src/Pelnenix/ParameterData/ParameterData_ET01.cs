@@ -98,8 +98,8 @@ namespace Pelnenix.ParameterData
                 Adc[i] = (UInt32)tmp;
             }
 
-            // Copies DAC_0, DAC_50 and DAC_100 into Dac[0..2]; Dac[3] and Dac[4] are left as they
-            // were.
+            // Copies DAC_0, DAC_50 and DAC_100 into Dac[0..2]; DAC_MIN and DAC_MAX follow into
+            // Dac[3] and Dac[4].
             for (int i = 0; i < 3; i++)
             {
                 tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.DAC_0 + i];
@@ -107,15 +107,16 @@ namespace Pelnenix.ParameterData
             }
 
             tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.DAC_MIN];
-            // Sets AusgangMin from the factory list; a later user-parameter conversion overwrites
-            // it with the I_GRENZ_MIN value divided by 100.
-            AusgangMin = tmp;
+            Dac[3] = (UInt32)tmp;
 
             tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.DAC_MAX];
-            AusgangMax = tmp;
+            Dac[4] = (UInt32)tmp;
 
             tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.TEMPERATUR_ADC_MIN];
             Temperatur_adc[0] = (UInt32)tmp;
+
+            tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.TEMPERATUR_ADC_MAX];
+            Temperatur_adc[1] = (UInt32)tmp;
 
             tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.KOMMA_POS];
             KommaPos = tmp;

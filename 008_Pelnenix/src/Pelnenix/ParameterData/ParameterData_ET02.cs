@@ -228,16 +228,17 @@ namespace Pelnenix.ParameterData
             }
 
             v = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET02.DAC_MIN];
-            AusgangMin = v;
+            Dac[3] = (uint)v;
 
             v = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET02.DAC_MAX];
-            AusgangMax = v;
+            Dac[4] = (uint)v;
 
             // Temperatur_adc
             v = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET02.TEMPERATUR_ADC_MIN];
-            // Only the minimum entry is read here. TEMPERATUR_ADC_MAX is not copied into
-            // Temperatur_adc[1].
             Temperatur_adc[0] = (uint)((v & 0xffff));
+
+            v = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET02.TEMPERATUR_ADC_MAX];
+            Temperatur_adc[1] = (uint)((v & 0xffff));
 
             v = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET02.EINHEIT];
             Einheit = v;

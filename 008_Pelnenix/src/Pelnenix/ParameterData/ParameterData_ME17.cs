@@ -87,7 +87,7 @@ namespace Pelnenix.ParameterData
 		public const int DISPLAY_MAX_VALUE = 30000;
 		public const int DISPLAY_MIN_VALUE = -30000;
 		public const int MAX_TABLE_COUNT = 30;
-		public const int FileVersion = 1001;
+		public const int FileVersion = 1002;
 
 		
 
@@ -261,10 +261,11 @@ namespace Pelnenix.ParameterData
                 {
                     using (BinaryReader reader = new BinaryReader(File.Open(fname, FileMode.Open)))
                     {
-                        // The first Int32 must equal FileVersion (1001); on a mismatch nothing
-                        // more is read, the fields keep their previous values and the method
-                        // returns false.
-                        ret = reader.ReadInt32() == FileVersion;
+                        // The first Int32 must equal FileVersion (1002) or the older 1001; on a
+                        // mismatch nothing more is read, the fields keep their previous values
+                        // and the method returns false.
+                        int version = reader.ReadInt32();
+                        ret = version == FileVersion || version == 1001;
 
                         if (ret)
                         {
@@ -318,6 +319,25 @@ namespace Pelnenix.ParameterData
                             {
                                 TabelleItems[i].ist = reader.ReadInt64();
                                 TabelleItems[i].soll = reader.ReadInt64();
+                            }
+
+                            // From version 1002 on the ADC, DAC, decimal position and temperature
+                            // ADC points follow; a 1001 file leaves them as they were.
+                            if (version >= 1002)
+                            {
+                                for (int i = 0; i < AbglAdc.Length; i++)
+                                {
+                                    AbglAdc[i] = reader.ReadInt32();
+                                }
+                                for (int i = 0; i < Dac.Length; i++)
+                                {
+                                    Dac[i] = reader.ReadUInt32();
+                                }
+                                KommaPos = reader.ReadInt32();
+                                for (int i = 0; i < AbglTemperaturAdc.Length; i++)
+                                {
+                                    AbglTemperaturAdc[i] = reader.ReadInt32();
+                                }
                             }
                         }
                         reader.Close();
@@ -386,6 +406,21 @@ namespace Pelnenix.ParameterData
 					writer.Write(TabelleItems[i].ist);
 					writer.Write(TabelleItems[i].soll);
 				}
+
+				// From version 1002 on: ADC, DAC, decimal position and temperature ADC points.
+				for (int i = 0; i < AbglAdc.Length; i++)
+				{
+					writer.Write(AbglAdc[i]);
+				}
+				for (int i = 0; i < Dac.Length; i++)
+				{
+					writer.Write(Dac[i]);
+				}
+				writer.Write(KommaPos);
+				for (int i = 0; i < AbglTemperaturAdc.Length; i++)
+				{
+					writer.Write(AbglTemperaturAdc[i]);
+				}
 				writer.Close();
 			}
 		}
@@ -444,18 +479,19 @@ namespace Pelnenix.ParameterData
 			get
 			{
 				String ret = "";
-				// Reads 8 pairs at SN1 + 0, 2, …, 14; a missing word is replaced by two spaces
+				// Reads the 5 word pairs at SN1 + 0, 2, …, 8, the later word of each pair first,
+				// as Rohdaten2String_HSB_FIRST does; a missing pair is replaced by two spaces
 				// instead of throwing.
-				for(int i =0; i<8; i++)
+				for(int i =0; i<5; i++)
 				{
 					try
 					{
-						//LSB First
-						Int16 tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + i * 2];
+						//later word
+						Int16 tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + i * 2 + 1];
 						ret += (Convert.ToChar((tmp >> 8) & 0xFF));
 						ret += (Convert.ToChar(tmp & 0xFF));
 
-						//HSB First
+						//earlier word, each HSB First
 						tmp = WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + (i * 2)];
 						ret += (Convert.ToChar((tmp >> 8) & 0xFF));
 						ret += (Convert.ToChar(tmp & 0xFF));
@@ -471,15 +507,16 @@ namespace Pelnenix.ParameterData
 			{
 				try
 				{
-					// On any exception in the conversion, the catch block fills the serial words
-					// with 0x2020, a pair of space characters.
+					// On any exception in the conversion, the catch block fills the ten serial words
+					// with 0x2020, a pair of space characters. Word i holds characters 2i and 2i+1,
+					// high byte first; within each pair the later word comes first.
 					Byte[] b = Converter.StringToByteArray(value);
 					int tmp = 0;
-					for (int i = 0; i < 16; i++)
+					for (int i = 0; i < 10; i++)
 					{
 						if (i * 2 < b.Length)
 						{
-							tmp = (b[(i * 2 + 1)] << 8) & 0xFF;
+							tmp = (b[(i * 2)] & 0xFF) << 8;
 						}
 						else
 						{
@@ -487,7 +524,7 @@ namespace Pelnenix.ParameterData
 						}
 						if (i *2 +1 < b.Length)
 						{
-							tmp += (b[(i * 2)] & 0xFF);
+							tmp += (b[(i * 2 + 1)] & 0xFF);
 						}
 						else
 						{
@@ -495,20 +532,20 @@ namespace Pelnenix.ParameterData
 						}
 						if ((i & 1) != 0)
 						{
-							WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + i * 2] = (Int16)(tmp);
+							WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + i - 1] = (Int16)(tmp);
 						}
 						else
 						{
-							WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + i * 2] = (Int16)(tmp);
+							WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + i + 1] = (Int16)(tmp);
 						}
 					}
 				}
 				catch
 				{
-					for (int i = 0; i < 8; i++)
+					for (int i = 0; i < 5; i++)
 					{
 						WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + (i * 2)] = (Int16)(0x2020);
-						WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + (i * 2)] = (Int16)(0x2020);
+						WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ME17.SN1 + (i * 2) + 1] = (Int16)(0x2020);
 					}
 				}
 			}
