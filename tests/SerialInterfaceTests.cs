@@ -241,6 +241,13 @@ public class SerialInterfaceTests : IDisposable
         Assert.Equal("Stand-in device", info.productName);
         Assert.Equal("Stand-in master", SI.MasterInfo.productName);
         Assert.False(SI.GetCompleteInfo(9, ref info));
+
+        // A request after Stop leaves the loop stopped, so Connect and Start run it again.
+        SI.Stop();
+        Assert.True(SI.GetCompleteInfo(5, ref info));
+        Assert.False(SI.IsOperating);
+        Assert.True(SI.Connect(8, "Stand-in master"));
+        Assert.True(SI.Start());
     }
 
     [Fact]

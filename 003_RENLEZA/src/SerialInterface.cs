@@ -408,7 +408,10 @@ namespace RENLEZA
             _isOperating = false;
 
             _telegramSending = false;
-            _backgroundWorkerTelegramSending.Join( 2000 );
+            if ( _backgroundWorkerTelegramSending != null )
+            {
+                _backgroundWorkerTelegramSending.Join( 2000 );
+            }
             _masterInfo.numOfPorts = 0;
         }
 
@@ -547,7 +550,7 @@ namespace RENLEZA
             telegram[2] = (byte)port;
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             return true;
         }
 
@@ -563,7 +566,7 @@ namespace RENLEZA
             telegram[2] = (byte)port;
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             return true;
         }
 
@@ -654,7 +657,7 @@ namespace RENLEZA
 
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             _switchPort[port] = true;
             return true;
         }
@@ -718,7 +721,7 @@ namespace RENLEZA
 
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             _switchPort[port] = false;
             return true;
         }
@@ -735,7 +738,7 @@ namespace RENLEZA
             telegram[2] = (byte)port;
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             return true;
         }
 
@@ -843,7 +846,7 @@ namespace RENLEZA
 
                 addChecksumByte(telegram, (ushort)(cntFixedByte + dataLength));
 
-                _commBuffer.commandBuffer.Add(telegram);
+                lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
                 return true;
             }
             else
@@ -873,7 +876,7 @@ namespace RENLEZA
             telegram[2] = (byte)port;
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             return true;
         }
 
@@ -886,7 +889,7 @@ namespace RENLEZA
             telegram[2] = (byte)port;
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
         }
 
         /// <summary>
@@ -900,7 +903,7 @@ namespace RENLEZA
             telegram[1] = (byte)telegramlength;
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
         }
 
 
@@ -1588,7 +1591,7 @@ namespace RENLEZA
             telegram[5] = (byte)( _pdstreams.PDInStreamLength );
             addChecksumByte( telegram, telegramlength );
 
-            _commBuffer.commandBuffer.Add( telegram );
+            lock ( _commBuffer.commandBuffer ) _commBuffer.commandBuffer.Add( telegram );
             return true;
         }
 
@@ -2157,25 +2160,26 @@ namespace RENLEZA
         /// <summary>
         /// Ending the cyclic loop gives the caller sole use of the line for a blocking request. The
         /// loop exits because _isOperating is false. The join waits up to 5 s, so a pass in
-        /// progress finishes first. This needs Start or Continue to have created the thread
-        /// earlier.
+        /// progress finishes first. Before the first Start there is no thread to wait for.
         /// </summary>
         private static void Pause()
         {
             // _isOperating also gates ReadISDUAnswer and SetIPSettings, so those refuse work while
             // a blocking request is running.
             _isOperating = false;
-            _backgroundWorkerTelegramSending.Join( 5000 );
+            if ( _backgroundWorkerTelegramSending != null )
+            {
+                _backgroundWorkerTelegramSending.Join( 5000 );
+            }
         }
 
         /// <summary>
-        /// Restarts the cyclic loop only if it is not already running. It returns false when
-        /// nothing was restarted. The thread also checks _telegramSending, so after Stop the new
-        /// thread exits at once.
+        /// Restarts the cyclic loop only if it is not already running and Stop has not ended it.
+        /// It returns false when nothing was restarted, so after Stop, Start runs the loop again.
         /// </summary>
         private static bool Continue()
         {
-            if ( _isOperating == true )
+            if ( _isOperating == true || _telegramSending == false )
             {
                 return false;
             }
@@ -2214,8 +2218,13 @@ namespace RENLEZA
 
                     if ( _commBuffer.commandBuffer.Count > 0 )
                     {
-                        telegram = _commBuffer.commandBuffer[0];
-                        _commBuffer.commandBuffer.RemoveAt( 0 );
+                        // Callers queue commands from other threads; the queue is taken under
+                        // the same lock.
+                        lock ( _commBuffer.commandBuffer )
+                        {
+                            telegram = _commBuffer.commandBuffer[0];
+                            _commBuffer.commandBuffer.RemoveAt( 0 );
+                        }
                     }
                     else
                     {
@@ -2305,9 +2314,9 @@ namespace RENLEZA
         }
 
         /// <summary>
-        /// Polls the socket until it reports disconnected. It copies whatever is available into a
-        /// 255-byte buffer, hands the count read from Available to dataReceivedTCP, and ignores
-        /// exceptions so the loop keeps running.
+        /// Polls the socket until it reports disconnected. It reads up to 255 bytes into a buffer,
+        /// hands the count actually read to dataReceivedTCP, and ignores exceptions so the loop
+        /// keeps running.
         /// </summary>
         private static void backgroundWorkerTCPRX()
         {
@@ -2318,8 +2327,7 @@ namespace RENLEZA
                 {
                     if ( _Socket.Available > 0 )
                     {
-                        int available = _Socket.Available;
-                        _Socket.Receive( buffer );
+                        int available = _Socket.Receive( buffer );
                         dataReceivedTCP( buffer, available );
                     }
                 }
@@ -3221,7 +3229,8 @@ namespace RENLEZA
         }
 
         /// <summary>
-        /// Shared between the caller, the cyclic thread and the receive handlers without locking.
+        /// Shared between the caller, the cyclic thread and the receive handlers; only the command
+        /// queue is locked.
         /// </summary>
         private class CommBuffer_t
         {
