@@ -188,6 +188,9 @@ public class WerksabgleichDataTests
         p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.WERKSABGLEICH, ref werk);
         p.SetRohdaten(Pelnenix.ParameterData.ParameterData.PARAMETER_TYP.ANWENDERPARAMETER, ref user);
         Assert.Equal(100.0, p.MessbereichsEndeNorm);
+        Assert.Equal(3, werk[(int)Sio_ET01.WERKS_ABGLEICH_LIST.GAIN]);
+        Assert.Equal(3, p.Gain);
+        Assert.Equal(1, p.Einheit);
         Assert.Equal(new uint[] { 200, 2000, 3800, 400, 2000 }, p.Dac);
         Assert.Equal(new uint[] { 20000, 30000 }, p.Temperatur_adc);
         Assert.Equal(22.5, p.AusgangError);

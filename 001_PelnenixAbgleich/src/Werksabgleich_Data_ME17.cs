@@ -561,7 +561,7 @@ namespace Pelnenix.Abgleich
   
             try
             {
-                using (BinaryReader sr = new BinaryReader(File.Open(fname, FileMode.Open)))
+                using (BinaryReader sr = new BinaryReader(File.OpenRead(fname)))
                 {
 
                     int fileVersion = sr.ReadInt32();

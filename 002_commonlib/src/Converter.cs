@@ -271,7 +271,7 @@ namespace common_lib
 
         public static string ByteArraytoInt8String(ref byte[] rx_bytes, int start_index)
         {
-            return rx_bytes[start_index].ToString();
+            return ((sbyte)rx_bytes[start_index]).ToString();
         }
 
         public static string ByteArraytoDoubleString(ref byte[] rx_bytes, int start_index)

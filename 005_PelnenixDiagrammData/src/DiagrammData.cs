@@ -374,7 +374,7 @@ namespace Pelnenix.DiagrammData
                     long tl;
                     int i;
 
-                    using (BinaryReader br = new BinaryReader(File.Open(fname, FileMode.Open)))
+                    using (BinaryReader br = new BinaryReader(File.OpenRead(fname)))
                     {
                         int version = br.ReadInt32();
                         // Only versions 1000 up to this instance's own version are read; a newer

@@ -847,7 +847,7 @@ namespace Pelnenix.ProgrammingCenter
             BinaryReader br;
             try
             {
-                using (br = new BinaryReader(File.Open(fname, FileMode.Open)))
+                using (br = new BinaryReader(File.OpenRead(fname)))
                 {
                     // The version is checked before Clear, so a file with another version leaves
                     // the current parameters untouched. Once Clear has run, a file that ends early

@@ -874,7 +874,7 @@ namespace Pelnenix.ProgrammingCenter
 
             try
             {
-                using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.Open(fname, System.IO.FileMode.Open)))
+                using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.OpenRead(fname)))
                 {
                     int version = reader.ReadInt32();
                     // On a version mismatch the method returns before Clear, so the loaded

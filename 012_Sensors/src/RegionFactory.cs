@@ -48,6 +48,7 @@ public sealed class RegionFactory
         path.CloseFigure();
 
         var region = new Region(path);
+        path.Dispose();
         return region;
     }
 
@@ -90,6 +91,7 @@ public sealed class RegionFactory
         }
         finally { path.CloseFigure(); }
         Region region = new Region(path);
+        path.Dispose();
         return region;
     }
 }

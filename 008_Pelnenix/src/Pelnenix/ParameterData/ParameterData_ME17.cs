@@ -259,7 +259,7 @@ namespace Pelnenix.ParameterData
             {
                 try
                 {
-                    using (BinaryReader reader = new BinaryReader(File.Open(fname, FileMode.Open)))
+                    using (BinaryReader reader = new BinaryReader(File.OpenRead(fname)))
                     {
                         // The first Int32 must equal FileVersion (1002) or the older 1001; on a
                         // mismatch nothing more is read, the fields keep their previous values
