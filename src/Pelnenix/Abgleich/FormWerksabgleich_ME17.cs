@@ -20,7 +20,7 @@ namespace Pelnenix.Abgleich
     /// </summary>
     public class FormWerksabgleich_ME17 : Form
     {
-#region Memberdatan
+#region Memberdaten
     private bool Simulation;
     /// <summary>
     /// Null until Init; Load and every property setter use it.
@@ -395,10 +395,10 @@ namespace Pelnenix.Abgleich
                 ADCAbgleich3 = MyData.GetADC(3);
                 ADCAbgleich4 = MyData.GetADC(4);
                 Gain_T = MyData.Gain_T;
-                TemperaturADC0 = MyData.GetTempturADC(0);
-                TemperaturADC1 = MyData.GetTempturADC(1);
-                TemperaturADC2 = MyData.GetTempturADC(2);
-                TemperaturADC3 = MyData.GetTempturADC(3);
+                TemperaturADC0 = MyData.GetTemperaturADC(0);
+                TemperaturADC1 = MyData.GetTemperaturADC(1);
+                TemperaturADC2 = MyData.GetTemperaturADC(2);
+                TemperaturADC3 = MyData.GetTemperaturADC(3);
                 // The range must be written before KommaPosition. The text is formatted with the
                 // format MyData holds now, and the change handler fired by the KommaPosition
                 // setter then reads it back with that same format.

@@ -56,7 +56,7 @@ namespace Pelnenix.Abgleich
             get { return MyParameter.KommaPos; }
             set { MyParameter.KommaPos = value; }
         }
-        public int GetTempturADC(int index)
+        public int GetTemperaturADC(int index)
         {
             int rv = 0;
             if (index >= 0 && index < MyParameter.AbglTemperaturAdc.Length)
@@ -336,8 +336,8 @@ namespace Pelnenix.Abgleich
             int cnt = 0;
             foreach (ParameterData_ME17.LinTabEntry tabLine in saveTab)
             {
-                string user = Norm2Messwert_String(BEZUG.USER_MESSBEREICH, (long)tabLine.ist);
-                string anz = Norm2Messwert_String(BEZUG.ANZEIGEBEREICH, (long)tabLine.soll);
+                string user = Norm2Messwert_String(BEZUG.USER_MESSBEREICH, tabLine.ist);
+                string anz = Norm2Messwert_String(BEZUG.ANZEIGEBEREICH, tabLine.soll);
 
                 dgv.Rows.Add( new Object[] { ++cnt, user, anz } );
             }
@@ -357,8 +357,8 @@ namespace Pelnenix.Abgleich
             for (int i = 0; i < tabCount; i++)
             {
                 ParameterData_ME17.LinTabEntry tab = GetTableItem(i);
-                string user = Norm2Messwert_String(BEZUG.USER_MESSBEREICH, (long)tab.ist);
-                string anz = Norm2Messwert_String(BEZUG.ANZEIGEBEREICH, (long)tab.soll);
+                string user = Norm2Messwert_String(BEZUG.USER_MESSBEREICH, tab.ist);
+                string anz = Norm2Messwert_String(BEZUG.ANZEIGEBEREICH, tab.soll);
 
                 dgv.Rows.Add(new Object[] { (i + 1), user, anz });
             }
@@ -906,26 +906,26 @@ namespace Pelnenix.Abgleich
             bool autoStop = MySio.ListenMode;
             int maxValue = 0;
 
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.SERIENNUMMER || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.SERIENNUMMER || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 // Two steps: serial number and the parametrisation flag.
                 maxValue = maxValue + 2;
             }
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.AD_WANDLUNG || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.AD_WANDLUNG || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 // Fifteen steps: Gain_P, 5 ADC points, Gain_T, 4 temperature ADC points, decimal
                 // position, base range start and end, and unit.
                 maxValue = maxValue + 15;
             }
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.DA_WANDLUNG || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.DA_WANDLUNG || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 maxValue = maxValue + 5;
             }
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.MESSBEREICH || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.MESSBEREICH || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 maxValue = maxValue + 8;
             }
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TEMPERATUR || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TEMPERATUR || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 maxValue = maxValue + 3;
             }
@@ -941,7 +941,7 @@ namespace Pelnenix.Abgleich
 
             int cnt = 0;
 
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.SERIENNUMMER || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.SERIENNUMMER || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 Progressbar_Utils.SetProgressbar(progressBar, cnt++, -1);
                 // "flag &=" keeps sending the remaining values after a failed one. The result only
@@ -951,7 +951,7 @@ namespace Pelnenix.Abgleich
                 flag &= MySio.SendEnableParametrierung(MyParameter.EnableParametrierung);
             }
 
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.AD_WANDLUNG || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.AD_WANDLUNG || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 Progressbar_Utils.SetProgressbar(progressBar, cnt++, -1);
                 flag &= MySio.SendWerksAbglGainP(MyParameter.Gain_P);
@@ -981,7 +981,7 @@ namespace Pelnenix.Abgleich
                 flag &= MySio.SendWerksAbglEinheit(MyParameter.Einheit);
                }
 
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.DA_WANDLUNG || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.DA_WANDLUNG || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 for (int i = 0; i < 5; i++)
                 {
@@ -991,7 +991,7 @@ namespace Pelnenix.Abgleich
                 }
             }
 
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.MESSBEREICH || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.MESSBEREICH || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 Progressbar_Utils.SetProgressbar(progressBar, cnt++, -1);
                 flag &= MySio.SendWerksAbglOffset(0, MyParameter.Offset_K0);
@@ -1011,7 +1011,7 @@ namespace Pelnenix.Abgleich
                 flag &= MySio.SendWerksAbglSpanne(3, MyParameter.Spanne_K3);
             }
 
-            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TEMPERATUR || selectedTab == (Sio_Basis.ABGL_SIO_TAB_LIST_ME17)(-1))
+            if (selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TEMPERATUR || selectedTab == Sio_Basis.ABGL_SIO_TAB_LIST_ME17.TAB_ALL)
             {
                 Progressbar_Utils.SetProgressbar(progressBar, cnt++, -1);
                 flag &= MySio.SendWerksAbglTempLimit(MyParameter.TempLimit);
