@@ -122,7 +122,7 @@ namespace common_lib
 
             start_index += 4;
             LValInt = bin;
-            LValInt = (Int32)(LValInt << 16);
+            LValInt = LValInt << 16;
             LValInt &= unchecked((Int32)0xFFFF0000);
 
             bin = HexStr2ShortBin(hex_bytes[start_index],
@@ -140,7 +140,7 @@ namespace common_lib
 
             // The mask stops sign extension of the low word; without it a negative low word would
             // set all upper bits.
-            val = (Int32)(data[index] & 0xFFFF);
+            val = data[index] & 0xFFFF;
             val |= (Int32)((data[index + 1] << 16) & 0xFFFF0000);
 
             return val;
@@ -162,11 +162,11 @@ namespace common_lib
 
         public static Int16 Rohdaten2Int16(ref List<Int16> data, int index)
         {
-            return (Int16)(data[index]);
+            return data[index];
         }
         public static Int16 Int16_2_Rohdaten(Int16 i_value)
         {
-            return (Int16)(i_value);
+            return i_value;
         }
 
         public static UInt16 Rohdaten2UInt16(ref List<Int16> data, int index)

@@ -68,7 +68,7 @@ namespace common_lib
                     val *= 16;
                     val += Hex2Dez(str[i]);
                 }
-                res = (double)val;
+                res = val;
             }
             else
             {
@@ -184,7 +184,7 @@ namespace common_lib
 
         public static byte[] FloatToByteArray(float value)
         {
-            return BitConverter.GetBytes((Single)value);
+            return BitConverter.GetBytes(value);
         }
 
         /// <summary>
@@ -415,10 +415,10 @@ namespace common_lib
 
         public static String FloatToString(float fval, int nachkomma = -1)
         {
-            Double dval = (Double)fval;
+            Double dval = fval;
             if (nachkomma >= 0)
             {
-                dval = Math.Round((Double)fval, nachkomma);
+                dval = Math.Round(fval, nachkomma);
             }
             return dval.ToString();
         }
@@ -454,9 +454,9 @@ namespace common_lib
             {
                 for (int i = 0; i < nk; i++)
                     pot = pot * 10;
-                dval = ((Double)ival) / pot;
+                dval = ival / pot;
                 dval = Math.Round(dval, nk);
-                str = string.Format(string.Format("{{0:F{0}}}", nk), (object)dval);
+                str = string.Format(string.Format("{{0:F{0}}}", nk), dval);
             }
             else
             {
