@@ -30,7 +30,7 @@ namespace RENLEZA
         private static StatusFlags_t _statusFlags;
         private static System.Timers.Timer _statusTimer;
         private static PDStreams_t _pdstreams;
-        private static E_OPERATINGMODE_t[] _operatingmodes = new E_OPERATINGMODE_t[8];
+        private static E_OPERATINGMODE_t[] _operatingmodes = new E_OPERATINGMODE_t[MAXNUMBEROFPORTS];
         private static CheckISDUAnswer_t _checkISDUAnswer;
         private static ReadISDUAnswer_t _readISDUAnswer;
         private static bool[] _switchPort;
@@ -124,8 +124,8 @@ namespace RENLEZA
             _masterPhyEventNumberCallback = masterPHYEventNumberCallback;
             _masterPHYEventReadCallback = masterPHYEventReadCallback;
 
-            _switchPort = new bool[8];
-            _portSetting = new PortSettings[8];
+            _switchPort = new bool[MAXNUMBEROFPORTS];
+            _portSetting = new PortSettings[MAXNUMBEROFPORTS];
             for ( int i = 0; i < MAXNUMBEROFPORTS; i++ )
             {
                 _portSetting[i] = new PortSettings();
@@ -172,7 +172,7 @@ namespace RENLEZA
                     try
                     {
                         IPaddress = IPAddress.Parse( ipaddress );
-                        IPport = (int)Convert.ToInt32( port );
+                        IPport = Convert.ToInt32( port );
                         _Socket = new Socket( AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp );
                         _Socket.SendBufferSize = 255;
                         _Socket.SendTimeout = 300;
@@ -543,7 +543,7 @@ namespace RENLEZA
             ushort telegramlength;
             byte[] telegram;
 
-            telegramlength = (ushort)4;
+            telegramlength = 4;
             telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_SWITCHOFF;
             telegram[1] = (byte)telegramlength;
@@ -559,7 +559,7 @@ namespace RENLEZA
             ushort telegramlength;
             byte[] telegram;
 
-            telegramlength = (ushort)4;
+            telegramlength = 4;
             telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_SWITCHON;
             telegram[1] = (byte)telegramlength;
@@ -631,12 +631,12 @@ namespace RENLEZA
 
             // BitConverter returns the host's byte order. On a little-endian host, indices [1][0]
             // and [3]..[0] put the IDs on the wire most significant byte first.
-            telegram[13] = (byte)(BitConverter.GetBytes( vendorID )[1]);
-            telegram[14] = (byte)(BitConverter.GetBytes( vendorID )[0]);
-            telegram[15] = (byte)(BitConverter.GetBytes( deviceID )[3]);
-            telegram[16] = (byte)(BitConverter.GetBytes( deviceID )[2]);
-            telegram[17] = (byte)(BitConverter.GetBytes( deviceID )[1]);
-            telegram[18] = (byte)(BitConverter.GetBytes( deviceID )[0]);
+            telegram[13] = BitConverter.GetBytes( vendorID )[1];
+            telegram[14] = BitConverter.GetBytes( vendorID )[0];
+            telegram[15] = BitConverter.GetBytes( deviceID )[3];
+            telegram[16] = BitConverter.GetBytes( deviceID )[2];
+            telegram[17] = BitConverter.GetBytes( deviceID )[1];
+            telegram[18] = BitConverter.GetBytes( deviceID )[0];
             // The serial number is left-padded with '0' to 16 characters; for example, "AB12" is
             // sent as twelve '0' characters followed by "AB12". It must be at most 16 characters
             // and not null.
@@ -698,12 +698,12 @@ namespace RENLEZA
             telegram[11] = (byte)_pdstreams.pdOutsettings[port].position;
             telegram[12] = (byte)_pdstreams.pdOutsettings[port].srcoffset;
 
-            telegram[13] = (byte)(BitConverter.GetBytes( _portSetting[port].vendorID )[1]);
-            telegram[14] = (byte)(BitConverter.GetBytes( _portSetting[port].vendorID )[0]);
-            telegram[15] = (byte)(BitConverter.GetBytes( _portSetting[port].deviceID )[3]);
-            telegram[16] = (byte)(BitConverter.GetBytes( _portSetting[port].deviceID )[2]);
-            telegram[17] = (byte)(BitConverter.GetBytes( _portSetting[port].deviceID )[1]);
-            telegram[18] = (byte)(BitConverter.GetBytes( _portSetting[port].deviceID )[0]);
+            telegram[13] = BitConverter.GetBytes( _portSetting[port].vendorID )[1];
+            telegram[14] = BitConverter.GetBytes( _portSetting[port].vendorID )[0];
+            telegram[15] = BitConverter.GetBytes( _portSetting[port].deviceID )[3];
+            telegram[16] = BitConverter.GetBytes( _portSetting[port].deviceID )[2];
+            telegram[17] = BitConverter.GetBytes( _portSetting[port].deviceID )[1];
+            telegram[18] = BitConverter.GetBytes( _portSetting[port].deviceID )[0];
             int fileNoLen = 16 - _portSetting[port].serialnumber.Length;
             for ( int i = 19; i < (19 + fileNoLen); i++ )
             {
@@ -731,7 +731,7 @@ namespace RENLEZA
             ushort telegramlength;
             byte[] telegram;
 
-            telegramlength = (ushort)4;
+            telegramlength = 4;
             telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_GETCNFPAR;
             telegram[1] = (byte)telegramlength;
@@ -765,7 +765,7 @@ namespace RENLEZA
             if ( _isOperating == true )
             {
                 Pause();
-                ushort telegramlength = (ushort)8;
+                ushort telegramlength = 8;
                 byte[] telegram = new byte[telegramlength];
                 telegram[0] = (byte)E_FNCID_t.E_FNCID_SETIPINFO;
                 telegram[1] = Convert.ToByte( telegramlength );
@@ -833,15 +833,15 @@ namespace RENLEZA
                 ushort telegramlength = (ushort)( cntFixedByte + dataLength );
                 byte[] telegram = new byte[telegramlength];
                 telegram[0] = (byte)E_FNCID_t.E_FNCID_ISDUREQ;
-                telegram[1] = (byte)(Convert.ToByte(cntFixedByte + dataLength));
+                telegram[1] = Convert.ToByte(cntFixedByte + dataLength);
                 telegram[2] = (byte)port;
                 telegram[3] = (byte)((dataLength == 0) ? 1 : 0);
-                telegram[4] = (byte)(BitConverter.GetBytes(index)[1]);
-                telegram[5] = (byte)(BitConverter.GetBytes(index)[0]);
-                telegram[6] = (byte)subindex;
+                telegram[4] = BitConverter.GetBytes(index)[1];
+                telegram[5] = BitConverter.GetBytes(index)[0];
+                telegram[6] = subindex;
                 for (int i = 0; i < dataLength; i++)
                 {
-                    telegram[7 + i] = (byte)(Convert.ToByte(data[i]));
+                    telegram[7 + i] = Convert.ToByte(data[i]);
                 }
 
                 addChecksumByte(telegram, (ushort)(cntFixedByte + dataLength));
@@ -869,7 +869,7 @@ namespace RENLEZA
             ushort telegramlength;
             byte[] telegram;
 
-            telegramlength = (ushort)4;
+            telegramlength = 4;
             telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_ISDURDA;
             telegram[1] = (byte)telegramlength;
@@ -882,7 +882,7 @@ namespace RENLEZA
 
         public static void ReadEvent( ushort port )
         {
-            ushort telegramlength = (ushort)4;
+            ushort telegramlength = 4;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_RDEVENT;
             telegram[1] = (byte)telegramlength;
@@ -897,7 +897,7 @@ namespace RENLEZA
         /// </summary>
         public static void ReadMasterPHYEvent()
         {
-            ushort telegramlength = (ushort)3;
+            ushort telegramlength = 3;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_GETMASTERPHYEVENT;
             telegram[1] = (byte)telegramlength;
@@ -951,7 +951,7 @@ namespace RENLEZA
         public static bool SetDeviceFirmwareupgrademode( ref byte firmwareRevision )
         {
             Pause();
-            ushort telegramlength = (ushort)( 3);
+            ushort telegramlength = 3;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_SETDEVICEFIRMWAREUPGRADEMODE;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -990,7 +990,7 @@ namespace RENLEZA
 
         public static bool ClearDeviceFirmwareupgrademode()
         {
-            ushort telegramlength = (ushort)(3);
+            ushort telegramlength = 3;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_CLEARDEVICEFIRMWAREUPGRADEMODE;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1066,7 +1066,7 @@ namespace RENLEZA
         public static bool SetFirmwareupgrademode( byte newfirmwaretype )
         {
             Pause();
-            ushort telegramlength = (ushort)( 4 );
+            ushort telegramlength = 4;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_FIRMWAREUPGRADEMODE;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1149,7 +1149,7 @@ namespace RENLEZA
         /// </summary>
         public static bool CheckFlashWrite( uint length, byte crc )
         {
-            ushort telegramlength = (ushort)( 8 );
+            ushort telegramlength = 8;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_CHECKFLASHWRITE;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1193,7 +1193,7 @@ namespace RENLEZA
             bool retVal = false;
 
             Pause();
-            ushort telegramlength = (ushort)( 4 );
+            ushort telegramlength = 4;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_GETCOMPLETEINFO;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1323,7 +1323,7 @@ namespace RENLEZA
         public static bool GetuCID( ref byte[] ucID, ref ushort usedKey, ref uint remainedTime )
         {
             Pause();
-            ushort telegramlength = (ushort)( 3 );
+            ushort telegramlength = 3;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_GETUCID;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1410,7 +1410,7 @@ namespace RENLEZA
         public static bool SetLicenceKey( byte[] licenceKey, uint period )
         {
             Pause();
-            ushort telegramlength = (ushort)( 15 );
+            ushort telegramlength = 15;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_SETLICENCEKEY;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1489,7 +1489,7 @@ namespace RENLEZA
         /// </summary>
         public static bool Restart()
         {
-            ushort telegramlength = (ushort)( 3 );
+            ushort telegramlength = 3;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_RESTART;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1530,7 +1530,7 @@ namespace RENLEZA
         /// </summary>
         private static bool RequestIPInfo( ref bool fixip, ref byte[] ipaddress )
         {
-            ushort telegramlength = (ushort)( 3 );
+            ushort telegramlength = 3;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_GETIPINFO;
             telegram[1] = Convert.ToByte( telegramlength );
@@ -1602,7 +1602,7 @@ namespace RENLEZA
         /// </summary>
         private static bool SendGetPortStatus( ushort port )
         {
-            ushort telegramlength = (ushort)4;
+            ushort telegramlength = 4;
             byte[] telegram = new byte[telegramlength];
             telegram[0] = (byte)E_FNCID_t.E_FNCID_GETCNFPAR;
             telegram[1] = (byte)telegramlength;
@@ -1648,7 +1648,7 @@ namespace RENLEZA
         {
             if ( ( _commBuffer.isAnswerReceived == true ) && ( _commBuffer.answerBuffer.Count > 38 ) && ( _commBuffer.answerBuffer[0] == (byte)E_FNCID_t.E_FNCID_GETCNFPAR ) )
             {
-                ushort cntPort = (ushort)_commBuffer.answerBuffer[2];
+                ushort cntPort = _commBuffer.answerBuffer[2];
                 if ( cntPort >= MAXNUMBEROFPORTS )
                 {
                     return false;
@@ -1657,8 +1657,8 @@ namespace RENLEZA
                 E_PORTCYCLE_t portcycle = (E_PORTCYCLE_t)_commBuffer.answerBuffer[4];
                 // The master reports the cycle time in units of 100, as SetCnfPar sends it; it is
                 // stored in the unit SetCnfPar takes, so a value read here and sent again stays.
-                ushort time = (ushort)( (ushort)( _commBuffer.answerBuffer[5] << 8 ) | ( (ushort)_commBuffer.answerBuffer[6] ) );
-                ushort vendorID = (ushort)( (ushort)( _commBuffer.answerBuffer[13] << 8 ) | ( (ushort)_commBuffer.answerBuffer[14] ) );
+                ushort time = (ushort)( (ushort)( _commBuffer.answerBuffer[5] << 8 ) | ( _commBuffer.answerBuffer[6] ) );
+                ushort vendorID = (ushort)( (ushort)( _commBuffer.answerBuffer[13] << 8 ) | ( _commBuffer.answerBuffer[14] ) );
                 // The device ID is four bytes, most significant first, at indices 15 to 18. The
                 // serial number is 16 raw bytes and is not trimmed.
                 uint deviceID = (uint)( ( ( ( ( (uint)_commBuffer.answerBuffer[15] << 8 ) | ( (uint)_commBuffer.answerBuffer[16] ) ) << 8 ) | ( (uint)_commBuffer.answerBuffer[17] ) ) << 8 | ( (uint)_commBuffer.answerBuffer[18] ) );
@@ -1715,7 +1715,7 @@ namespace RENLEZA
                     // the answer to be flagged.
                     if ( ( _commBuffer.isAnswerReceived == true ) && ( _commBuffer.answerBuffer.Count > 3 ) )
                     {
-                        data = (ushort)_commBuffer.answerBuffer[2];
+                        data = _commBuffer.answerBuffer[2];
                         return true;
                     }
                     else
@@ -1739,7 +1739,7 @@ namespace RENLEZA
 
             if ( _commBuffer.isAnswerReceived == true )
             {
-                data = (ushort)_commBuffer.answerBuffer[2];
+                data = _commBuffer.answerBuffer[2];
                 return true;
             }
             else
@@ -2084,8 +2084,8 @@ namespace RENLEZA
                     {
                         if ( _commBuffer.answerBuffer[0] == (byte)E_FNCID_t.E_FNCID_ISDURDA )
                         {
-                            ushort port = (ushort)_commBuffer.answerBuffer[2];
-                            ushort length = (ushort)_commBuffer.answerBuffer[1];
+                            ushort port = _commBuffer.answerBuffer[2];
+                            ushort length = _commBuffer.answerBuffer[1];
                             // An ISDU answer holds function id, length, port, answer type and one
                             // more byte before the data, plus a trailing checksum, so the data is
                             // length - 6 bytes from index 5. For example, length 10 gives 4 data
@@ -2119,7 +2119,7 @@ namespace RENLEZA
                         {
                             if ( _commBuffer.answerBuffer[0] == (byte)E_FNCID_t.E_FNCID_RDEVENT )
                             {
-                                ushort port = (ushort)_commBuffer.answerBuffer[2];
+                                ushort port = _commBuffer.answerBuffer[2];
                                 byte errorcode = _commBuffer.answerBuffer[3];
                                 byte errortype = _commBuffer.answerBuffer[4];
                                 byte instance = _commBuffer.answerBuffer[5];
