@@ -78,7 +78,7 @@ namespace Diagramm
                 // decimal position gives the shown value, e.g. 1234 with a divisor of 100 gives
                 // 12.34.
                 double div = ParameterData.MesswertItem.GetTeiler(MyParameter.Anzeige_KommaPos);
-                double rc = ((double)MyParameter.Anzeige_Range_Anfang) / div;
+                double rc = MyParameter.Anzeige_Range_Anfang / div;
                 LocalAnzeigeBereichAnfang = rc;
                 return rc;
             }
@@ -94,7 +94,7 @@ namespace Diagramm
                 // Same scaling as the display range start. Start and end must use the same decimal
                 // position.
                 double div = ParameterData.MesswertItem.GetTeiler(MyParameter.Anzeige_KommaPos);
-                double rc = ((double)MyParameter.Anzeige_Range_Ende) / div;
+                double rc = MyParameter.Anzeige_Range_Ende / div;
                 LocalAnzeigeBereichEnde = rc;
                 return rc;
             }
