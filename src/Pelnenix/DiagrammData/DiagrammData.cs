@@ -168,7 +168,7 @@ namespace Pelnenix.DiagrammData
             //Min/Max-Werte des Messbereichs merken
             double mb1, mb2;
             mb1 = para_data.NormUserEinheit2Messwert(para_data.MessbereichsAnfangNorm);
-            mb2 = para_data.NormUserEinheit2Messwert((double)para_data.MessbereichsEndeNorm);
+            mb2 = para_data.NormUserEinheit2Messwert(para_data.MessbereichsEndeNorm);
             if (mb2 >= mb1)
             {
                 MB_Anf = Math.Min(MB_Anf, mb1);
@@ -183,8 +183,8 @@ namespace Pelnenix.DiagrammData
             // The display range is taken from the raw values 0 and 50000, converted. The error
             // code returned in err is not checked.
             int err = 0;
-            mb1 = para_data.Norm2Anzeige(0, out err);
-            mb2 = para_data.Norm2Anzeige(50000, out err);
+            mb1 = para_data.Norm2Anzeige(Pelnenix.ParameterData.ParameterData_ME17.NORM_MIN, out err);
+            mb2 = para_data.Norm2Anzeige(Pelnenix.ParameterData.ParameterData_ME17.NORM_MAX, out err);
             // Ordered as above and only widened, so ME17_Inhalt is scaled against the widest
             // display range seen.
             if (mb2 >= mb1)
@@ -213,35 +213,35 @@ namespace Pelnenix.DiagrammData
         public virtual double GetTruebung(int index)
         {
             if (index < DataList.Count)
-                return ((double)DataList[index].Truebung);
+                return (DataList[index].Truebung);
             else
                 return (0);
         }
         public virtual double GetDruck(int index)
         {
             if (index < DataList.Count)
-                return ((double)DataList[index].Druck);
+                return (DataList[index].Druck);
             else
                 return (0);
         }
         public virtual double GetInhalt(int index)
         {
             if (index < DataList.Count)
-                return ((double)DataList[index].Inhalt);
+                return (DataList[index].Inhalt);
             else
                 return (0);
         }
         public double GetTemperatur(int index)
         {
             if (index < DataList.Count)
-                return ((double)DataList[index].Temperatur);
+                return (DataList[index].Temperatur);
             else
                 return (0);
         }
         public double GetStrom(int index)
         {
             if (index < DataList.Count)
-                return ((double)DataList[index].Strom);
+                return (DataList[index].Strom);
             else
                 return (0);
         }
