@@ -184,7 +184,7 @@ namespace ParameterData
             // Assumes ScaleEnd differs from ScaleAnf. Equal ends divide by zero.
             val = (val - this.ScaleAnf) * (50000.0 - 0) / (this.ScaleEnd - this.ScaleAnf) + 0;
             // Rounds to the nearest whole norm count.
-            return (double)Math.Round(val, 0);
+            return Math.Round(val, 0);
         }
        
 
@@ -223,7 +223,7 @@ namespace ParameterData
             double mbend = Norm2Messwert(this.UserMBEnd, unit);
             // Assumes the user range is not empty, meaning mbend differs from mbanf.
             double val = (mw - mbanf) * (50000.0 - 0) / (mbend - mbanf) + 0;
-            return (double)Math.Round(val, 0);
+            return Math.Round(val, 0);
         }
 
         /// <summary>

@@ -245,8 +245,8 @@ namespace Pelnenix.ParameterData
 				
 				TabelleItems[i] = new LinTabEntry()
 				{
-					ist = (int)ist,
-					soll = (int)soll
+					ist = ist,
+					soll = soll
 				};
 			}
 		}//Anwender_Rohdaten2Parameter	
@@ -431,7 +431,7 @@ namespace Pelnenix.ParameterData
 			// told apart from a missing word.
 			if ((int)index < AnwenderRohDaten.Count)
 			{
-				return (Int16)AnwenderRohDaten[(int)index];
+				return AnwenderRohDaten[(int)index];
 			}
 			else return 0;
 		}
@@ -440,7 +440,7 @@ namespace Pelnenix.ParameterData
 		{
 			if ((int)index < WerksAbgleichRohDaten.Count)
 			{
-				return (Int16)WerksAbgleichRohDaten[(int)index];
+				return WerksAbgleichRohDaten[(int)index];
 			}
 			else return 0;
 		}

@@ -1006,7 +1006,7 @@ namespace Pelnenix.ParameterData
         public int CalcMW2Norm(double mw, UNIT_LIST unit)
         {
             double min = AbglAu[0];
-            double max = (double)AbglAu[this.AdcCount - 1];
+            double max = AbglAu[this.AdcCount - 1];
             if ((unit & UNIT_LIST.UNIT_EBC) != 0)
             {
                 if (is_EBC_BEZUGSWERT_Enable())
@@ -1165,14 +1165,14 @@ namespace Pelnenix.ParameterData
                     Temperatur_adc[0] = 35560;                    
                     Temperatur_adc[1] = 35560;
 
-                    Einheit = (Int16)0;
+                    Einheit = 0;
                     // Bit 0 together with bit 0x80 gives the default enable value 0x81.
-                    EnableParametrierung = (short)(1 | 0x80);
+                    EnableParametrierung = 1 | 0x80;
                     Seriennummer = "";
 
 
                     DacLED = 3100;
-                    TempGain = (short)(0x00);
+                    TempGain = 0x00;
 
 
                     AbglAdc[0] = 121575;
@@ -1225,7 +1225,7 @@ namespace Pelnenix.ParameterData
                     MessbereichsAnfangNorm = 0;
                     // The default range covers the full norm span, 0 to NORM_MAX.
                     MessbereichsEndeNorm = 10000;
-                    Display = (int)0;
+                    Display = 0;
                     DampingTruebung = 0.0;
                     DampingTemperatur = 0.0;
                     UserOffset = 0;
@@ -1237,10 +1237,10 @@ namespace Pelnenix.ParameterData
                     Nullung = 0;
 
 
-                    SchaltpunktAus = (double)1000;
-                    Schaltpunkt2Aus = (double)3000;
-                    SchaltpunktEin = (double)2000;
-                    Schaltpunkt2Ein = (double)4000;
+                    SchaltpunktAus = 1000;
+                    Schaltpunkt2Aus = 3000;
+                    SchaltpunktEin = 2000;
+                    Schaltpunkt2Ein = 4000;
                     SchaltpunktFunktion = 0;
                     Schaltpunkt2Funktion = 0;
                     SchaltpunktDelay = 0;
@@ -1248,24 +1248,24 @@ namespace Pelnenix.ParameterData
                     UserDarkPoint = 0;
                     Unit = UNIT_LIST.UNIT_AU;
                     UserMeasuringRangeDP = 0;
-                    UserMeasuringRange = (int)1000;
+                    UserMeasuringRange = 1000;
                     UserCalibrationCount = 6;
 
-                    CalIst[0] = (int)0;
-                    CalIst[1] = (int)2000;
-                    CalIst[2] = (int)4000;
-                    CalIst[3] = (int)6000;
-                    CalIst[4] = (int)8000;
+                    CalIst[0] = 0;
+                    CalIst[1] = 2000;
+                    CalIst[2] = 4000;
+                    CalIst[3] = 6000;
+                    CalIst[4] = 8000;
                     // Each default Soll/Ist pair is identical, which gives a one-to-one
                     // calibration across the norm span.
-                    CalIst[5] = (int)ParameterData_ET02.NORM_MAX;
+                    CalIst[5] = ParameterData_ET02.NORM_MAX;
 
-                    CalSoll[0] = (int)0;
-                    CalSoll[1] = (int)2000;
-                    CalSoll[2] = (int)4000;
-                    CalSoll[3] = (int)6000;
-                    CalSoll[4] = (int)8000;
-                    CalSoll[5] = (int)ParameterData_ET02.NORM_MAX;
+                    CalSoll[0] = 0;
+                    CalSoll[1] = 2000;
+                    CalSoll[2] = 4000;
+                    CalSoll[3] = 6000;
+                    CalSoll[4] = 8000;
+                    CalSoll[5] = ParameterData_ET02.NORM_MAX;
                     break;
                 default:
                     break;

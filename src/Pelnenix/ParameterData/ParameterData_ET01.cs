@@ -183,21 +183,21 @@ namespace Pelnenix.ParameterData
                         // becomes "AB" followed by fourteen spaces.
                         if ((i * 2) < value.Length)
                         {
-                            tmp = (short)(((char)value[i * 2]) << 8);
+                            tmp = (short)(value[i * 2] << 8);
                         }
                         else
                         {
-                            tmp = (short)(((char)' ') << 8);
+                            tmp = (short)(' ' << 8);
                         }
                         if ((i * 2 + 1) < value.Length)
                         {
                             // Adding the low character to a negative high part still gives the
                             // packed word, because the sum is cast back to short.
-                            tmp += (short)(char)value[(i * 2) + 1];
+                            tmp += (short)value[(i * 2) + 1];
                         }
                         else
                         {
-                            tmp += (short)(char)' ';
+                            tmp += (short)' ';
                         }
                         WerksAbgleichRohDaten[(int)WERKS_ABGLEICH_LIST_ET01.SN1 + i] = tmp;
                     }
