@@ -167,7 +167,7 @@ namespace Pelnenix.ProgrammingCenter
                 // decimals. Example: raw 2500, divisor 100, KommaPos 1 gives 25.0. Math.Round
                 // throws if KommaPos is outside 0..15.
                 double a = MyParameter.GetTeiler();
-                double b = (double)this.GrundMessbereichsAnfang_RohDaten;
+                double b = this.GrundMessbereichsAnfang_RohDaten;
 				return Math.Round(b / a, MyParameter.KommaPos);
             }
 
@@ -178,7 +178,7 @@ namespace Pelnenix.ProgrammingCenter
             get
             {
                 double a = MyParameter.GetTeiler();
-                double b = (double)GrundMessbereichsEnde_RohDaten;
+                double b = GrundMessbereichsEnde_RohDaten;
 
 				return Math.Round((b / a), MyParameter.KommaPos);
             }
