@@ -7,8 +7,8 @@ public sealed class StateChangedEventArgs : EventArgs
 {
     public bool Enabled;
 
-    public StateChangedEventArgs(bool taeStatus)
+    public StateChangedEventArgs(bool enabled)
     {
-        this.Enabled = taeStatus;
+        this.Enabled = enabled;
     }
 }

@@ -17,8 +17,7 @@ public sealed class WeekCalculator
         {
             date = date.AddDays(7);
             int wm = calendar.GetWeekOfYear(date, cultureInfo.DateTimeFormat.CalendarWeekRule, cultureInfo.DateTimeFormat.FirstDayOfWeek);
-            bool inext = wm == 2;
-            if (inext)
+            if (wm == 2)
             {
                 weeknumint = 1;
             }
@@ -39,8 +38,7 @@ public sealed class WeekCalculator
             yearint--;
         }
 
-        YearWeek jd = new YearWeek(yearint, weeknumint);
-        return jd;
+        return new YearWeek(yearint, weeknumint);
     }
 
     /// <summary>
@@ -83,9 +81,7 @@ public sealed class WeekCalculator
             yearint--;
         }
 
-        YearWeek jd = new YearWeek(yearint, weeknumint);
-
-        return jd;
+        return new YearWeek(yearint, weeknumint);
     }
 
     public sealed class YearWeek
